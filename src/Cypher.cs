@@ -87,7 +87,7 @@ public class Cypher : MonoBehaviour
 
     public void SubmitKey()
     {
-        RuntimeManager.PlayOneShot(m_rotateCypher);
+        RuntimeManager.PlayOneShot(m_submitCypher);
         // The spelled key is sent as an ON_INPUT_KEY_FINISH event; CharacterCommands looks it up
         // as a dictionary key.
         EventManager.TriggerEvent(GameEvents.ON_INPUT_KEY_FINISH, GetCypherKey());

@@ -127,16 +127,20 @@ namespace ELLATRA.SceneController
 
         /// <summary>
         /// Loads the fade scene first. Its callback unloads every other scene, advances
-        /// currentLevel and queues the real level behind the fade.
+        /// currentLevel and queues the real level behind the fade. Answers false, loading nothing,
+        /// when there is no next level.
         /// </summary>
         public bool LoadNextGameLevel()
         {
+            // A null currentLevel starts at index 0. Example: current level at index 2
+            // gives index 3; a level that isn't found gives -1 + 1 = 0.
+            int currentLVL = m_sceneLevel.currentLevel == null ? 0 : m_sceneLevel.gameLevels.FindIndex(x => x.SceneName == m_sceneLevel.currentLevel.SceneName) + 1;
+
+            if (currentLVL >= m_sceneLevel.gameLevels.Count)
+                return false;
+
             RequestingLoadScene(m_fadeScene,()=> {
                                                      CleanOtherScene();
-
-                    // A null currentLevel starts at index 0. Example: current level at index 2
-                    // gives index 3; a level that isn't found gives -1 + 1 = 0.
-                    int currentLVL = m_sceneLevel.currentLevel == null ? 0 : m_sceneLevel.gameLevels.FindIndex(x => x.SceneName == m_sceneLevel.currentLevel.SceneName) + 1;
 
                     m_sceneLevel.currentLevel = m_sceneLevel.gameLevels[currentLVL];
 

@@ -94,13 +94,13 @@ namespace ELLATRA.Utils
         }
 
         /// <summary>
-        /// Checks only that the named pool exists; obj itself is not looked up.
+        /// True when obj waits in the named pool; false for a missing pool.
         /// </summary>
         public static bool IsInPool<T>(T obj, string poolName)
         {
             if (pool.ContainsKey(typeof(T)) && pool[typeof(T)].ContainsKey(poolName))
             {
-                return true;
+                return pool[typeof(T)][poolName].Find(obj);
             }
 
             return false;

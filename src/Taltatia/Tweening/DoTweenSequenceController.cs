@@ -215,9 +215,9 @@ namespace Taltatia.Tweening
                 return;
             }
 
-            // Uses the controller flag only, so a slot that overrides to multiple targets stores
-            // RunningSequences but is stopped through RunningSequence here, and the reverse.
-            if(multipleTargets)
+            // Same condition as StartSequence, so a slot that overrides to multiple targets is
+            // stopped through its RunningSequences.
+            if(multipleTargets || (sequences[sequenceIndex].OverrideGeneralTargetSettings && sequences[sequenceIndex].MultipleTargets))
             {
                 if (sequences[sequenceIndex].RunningSequences != null)
                 {

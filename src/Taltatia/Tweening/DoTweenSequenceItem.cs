@@ -673,8 +673,7 @@ namespace Taltatia.Tweening
         }
 
         /// <summary>
-        /// The shake strength is a single float applied to all axes. The fade-out argument is fixed
-        /// to true, so transformShakeFadeOut only changes the label text. The position shake passes
+        /// The shake strength is a single float applied to all axes. The position shake passes
         /// false for snapping.
         /// </summary>
         Tween GetTransformShakeTween(DoTweenSequenceTarget targetObject)
@@ -685,15 +684,15 @@ namespace Taltatia.Tweening
             {
                 case PunchShakeType.Position:
                     generatedTween = targetObject.Transform.DOShakePosition(duration, transformShakeStrength,
-                        transformShakeVibrato, transformShakeRandomness, false, true);
+                        transformShakeVibrato, transformShakeRandomness, false, transformShakeFadeOut);
                     break;
                 case PunchShakeType.Rotation:
                     generatedTween = targetObject.Transform.DOShakeRotation(duration, transformShakeStrength,
-                        transformShakeVibrato, transformShakeRandomness, true);
+                        transformShakeVibrato, transformShakeRandomness, transformShakeFadeOut);
                     break;
                 case PunchShakeType.Scale:
                     generatedTween = targetObject.Transform.DOShakeScale(duration, transformShakeStrength,
-                        transformShakeVibrato, transformShakeRandomness, true);
+                        transformShakeVibrato, transformShakeRandomness, transformShakeFadeOut);
                     break;
             }
 
@@ -1175,8 +1174,6 @@ namespace Taltatia.Tweening
                            $"with Elasticity: {transformPunchElasticity}, Vibrato: {transformPunchVibrato} and {(customEase ? "Custom" : easeType.ToString())}" +
                            $" Ease.";
                 case TransformTweenType.Shake:
-                    // The fade-out marker shows the serialized flag, while the shake tween itself
-                    // always fades out.
                     return $"{(join ? "And " : "")}" +
                            $"Shake{(transformShakeFadeOut ? "(Fade Out)" : "")} Transform " +
                            $"{transformShakeType.ToString()} " +
