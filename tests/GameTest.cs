@@ -68,6 +68,9 @@ public abstract class GameTest
     protected static void AssertNear(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
         Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");
 
+    protected static void AssertNear(Quaternion expected, Quaternion actual) =>
+        Assert.True(Quaternion.Angle(expected, actual) < 0.5f, $"expected {expected.eulerAngles}, got {actual.eulerAngles}");
+
     protected static void AssertNear(float expected, float actual, float tolerance = 0.01f) =>
         Assert.True(Mathf.Abs(expected - actual) < tolerance, $"expected {expected}, got {actual}");
 }

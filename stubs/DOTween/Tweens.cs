@@ -176,7 +176,7 @@ namespace DG.Tweening
         float lastAt;
         int lastLoop;
 
-        internal Sequence() : base(0) { }
+        internal Sequence() : base(0) { ease = Ease.Linear; }
         internal IEnumerable<Tween> Children => entries.Where(e => e.tween != null).Select(e => e.tween).ToList();
 
         Sequence Place(float at, Tween tween, TweenCallback callback)
