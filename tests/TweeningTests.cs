@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using Item = Taltatia.Tweening.DoTweenSequenceItem;
 
-/// <summary>Sequence assets, their steps and options, played on targets by engine frames.</summary>
-public class TweeningTests : GameTest
+/// <summary>Builds sequence assets and targets as the inspector would.</summary>
+public abstract class SequenceTest : GameTest
 {
     protected const float Step = 0.05f;
 
@@ -54,6 +54,11 @@ public class TweeningTests : GameTest
         return target;
     }
 
+}
+
+/// <summary>Sequence assets, their steps and options, played on targets by engine frames.</summary>
+public class TweeningTests : SequenceTest
+{
     static Dictionary<string, object> Move(Vector3 to, params object[] more) =>
         Tween(Item.TweenTarget.Transform, more.Concat(new object[] { "transformMoveToVector", to }).ToArray());
 

@@ -99,6 +99,7 @@ namespace DG.Tweening.Plugins
         Vector3 startPosition;
         Quaternion startRotation;
         int lastWaypoint = -1;
+        float distance;
 
         public PathTweener(Func<Vector3> getPosition, Action<Vector3> setPosition, Func<Quaternion> getRotation, Action<Quaternion> setRotation,
             Vector3[] waypoints, float duration, PathType type, PathMode mode, int resolution) : base(duration)
@@ -118,12 +119,29 @@ namespace DG.Tweening.Plugins
             if (speedBased && parent == null && duration > 0) duration = changeValue.length / duration;
         }
 
-        internal override void Rewind() { base.Rewind(); lastWaypoint = -1; }
+        internal override void Rewind() { base.Rewind(); lastWaypoint = -1; distance = 0; }
 
+        internal override void AfterUpdate() => Reached(distance);
+
+        /// <summary>Calls the waypoint change for each waypoint up to this distance not yet reached.</summary>
+        void Reached(float upTo)
+        {
+            float reached = 0;
+            for (int k = 0; k < changeValue.wpLengths.Length; k++)
+            {
+                reached += changeValue.wpLengths[k];
+                if (reached > upTo + 1e-4f) break;
+                if (k > lastWaypoint) { lastWaypoint = k; onWaypointChange?.Invoke(k); }
+            }
+        }
+
+        /// <summary>Goes to the point at the eased distance; waypoints at the start are reached before
+        /// the first move, the others after each update (see Reached).</summary>
         internal override void Apply(float eased, int loop)
         {
             var path = changeValue;
-            float distance = eased * path.length;
+            if (lastWaypoint == -1) Reached(0);
+            distance = eased * path.length;
             var point = Lock(path.PointAt(distance), startPosition, plugOptions.lockPositionAxis);
             setPosition(point);
             if (plugOptions.hasLookAhead && plugOptions.mode != PathMode.Ignore)
@@ -135,13 +153,6 @@ namespace DG.Tweening.Plugins
                     var look = Quaternion.LookRotation(target - point, plugOptions.up);
                     setRotation(Quaternion.Euler(Lock(look.eulerAngles, startRotation.eulerAngles, plugOptions.lockRotationAxis)));
                 }
-            }
-            float reached = 0;
-            for (int k = 0; k < path.wpLengths.Length && loop >= 0; k++)
-            {
-                reached += path.wpLengths[k];
-                if (reached > distance + 1e-4f) break;
-                if (k > lastWaypoint) { lastWaypoint = k; onWaypointChange?.Invoke(k); }
             }
         }
 

@@ -93,6 +93,7 @@ namespace DG.Tweening
             if (loopType == LoopType.Yoyo && loop % 2 == 1) fraction = 1 - fraction;
             Apply(Evaluate(fraction), loop);
             onUpdate?.Invoke();
+            AfterUpdate();
             if (done) { complete = true; onComplete?.Invoke(); }
         }
 
@@ -118,6 +119,7 @@ namespace DG.Tweening
 
         protected virtual void OnStartup() { }
         internal abstract void Apply(float eased, int loop);
+        internal virtual void AfterUpdate() { }
 
         /// <summary>Back to the start of a new pass of the parent sequence, keeping its values.</summary>
         internal virtual void Rewind() { complete = false; }

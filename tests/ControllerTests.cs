@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using System.Linq;
+using Taltatia.Tweening;
+using UnityEngine;
+using UnityEngine.Events;
+using Item = Taltatia.Tweening.DoTweenSequenceItem;
+
+/// <summary>Sequence controllers with their slots, and point rotation along a scene path.</summary>
+public class ControllerTests : SequenceTest
+{
+    static DoTweenSequence MoveTo(string name, float x) =>
+        Sequence(name, new[] { Tween(Item.TweenTarget.Transform, "transformMoveToVector", new Vector3(x, 0, 0)) });
+
+    static DoTweenSequenceController Controller(GameObject go, params object[] nameValues)
+    {
+        DoTweenSequenceController controller = null;
+        Engine.Build(() => controller = Add<DoTweenSequenceController>(go, nameValues));
+        return controller;
+    }
+
+    [Fact]
+    public void AControllerPlaysItsSequenceOnThisObjectAtStart()
+    {
+        var go = Obj("Self");
+        Controller(go, "targetIsThisGameobject", true, "executeAtStart", true, "sequenceToPlay", "Go",
+            "sequences", new[] { F("sequence", MoveTo("Go", 3)) });
+        Frames(7, Step);
+        Assert.NotNull(go.GetComponent<DoTweenSequenceTarget>());
+        AssertNear(new Vector3(3, 0, 0), go.transform.position);
+    }
+
+    [Fact]
+    public void SequencesStartByIndexOrNameAndUnknownNamesAreIgnored()
+    {
+        var target = Target();
+        var controller = Controller(Obj("Controller"), "sequenceTarget", target,
+            "sequences", new[] { F("sequence", MoveTo("Left", -2)), F("sequence", MoveTo("Right", 2)) });
+        Frames(1);
+
+        Assert.Null(controller.StartSequenceAndReturn("Unknown"));
+        Assert.NotNull(controller.StartSequenceAndReturn("Right"));
+        Frames(6, Step);
+        AssertNear(new Vector3(2, 0, 0), target.Transform.position);
+
+        controller.StartSequence(0);
+        Frames(6, Step);
+        AssertNear(new Vector3(-2, 0, 0), target.Transform.position);
+
+        var other = Target("Other");
+        controller.SetTarget(other);
+        controller.StartSequence("Right");
+        Frames(6, Step);
+        AssertNear(new Vector3(2, 0, 0), other.Transform.position);
+    }
+
+    [Fact]
+    public void AnInactiveControllerPlaysOnlyTheOverrideVariants()
+    {
+        var target = Target();
+        var controller = Controller(Obj("Controller"), "sequenceTarget", target, "sequences", new[] { F("sequence", MoveTo("Go", 2)) });
+        Frames(1);
+        controller.ActivateController(false);
+
+        Assert.Null(controller.StartSequenceAndReturn(0));
+        Assert.Null(controller.StartSequenceWithTarget(0, target));
+        Frames(6, Step);
+        AssertNear(Vector3.zero, target.Transform.position);
+
+        Assert.NotNull(controller.StartSequenceOverrideAndReturn("Go"));
+        Frames(6, Step);
+        AssertNear(new Vector3(2, 0, 0), target.Transform.position);
+    }
+
+    [Fact]
+    public void SlotsOverrideTargetsAndEventsAndStopAllTheirTargets()
+    {
+        var a = Target("A");
+        var b = Target("B");
+        var other = Target("Other");
+        var events = new List<string>();
+        var onStart = new UnityEvent();
+        onStart.AddListener(() => events.Add("slot start"));
+        var controller = Controller(Obj("Controller"), "sequenceTarget", other, "sequences", new[]
+        {
+            F("sequence", MoveTo("Both", 4), "overrideGeneralTargetSettings", true, "multipleTargets", true,
+                "sequenceTargets", new[] { a, b }, "overrideGeneralEventSettings", true, "onStart", onStart),
+        });
+        Frames(1);
+
+        controller.StartSequence("Both");
+        Frames(2, Step);
+        controller.StopSequence("Both");
+        Frames(6, Step);
+        AssertNear(new Vector3(2, 0, 0), a.Transform.position);
+        AssertNear(new Vector3(2, 0, 0), b.Transform.position);
+        AssertNear(Vector3.zero, other.Transform.position);
+        Assert.Equal(new[] { "slot start", "slot start" }, events);
+        Assert.DoesNotContain(Log, l => l.StartsWith("warning"));
+    }
+
+    [Fact]
+    public void ATargetCanBeSetOrGivenForOneStart()
+    {
+        var first = Target("First");
+        var second = Target("Second");
+        var controller = Controller(Obj("Controller"), "multipleTargets", true, "sequenceTargets", new List<DoTweenSequenceTarget> { first },
+            "sequences", new[] { F("sequence", MoveTo("Go", 1)) });
+        Frames(1);
+
+        controller.StartSequenceWithTarget(0, second);
+        Frames(6, Step);
+        AssertNear(new Vector3(1, 0, 0), second.Transform.position);
+        AssertNear(Vector3.zero, first.Transform.position);
+
+        controller.StopSequence(5);
+        Assert.Contains("warning: The Sequence Controller is trying to access an invalid Sequence Slot.", Log);
+    }
+
+    [Fact]
+    public void PointRotationTurnsBetweenWaypointRotationsOverTheirLookAhead()
+    {
+        foreach (var body in new[] { Item.TweenTarget.Transform, Item.TweenTarget.Rigidbody })
+        {
+            Engine.Reset();
+            var prefix = body == Item.TweenTarget.Transform ? "transform" : "rigidbody";
+            var points = new[] { (0f, 0f, 0f), (10f, 90f, 0.5f), (20f, 180f, 1f) }.Select(p =>
+            {
+                var point = Obj("Point", p.Item1);
+                point.transform.rotation = Quaternion.Euler(0, 0, p.Item2);
+                return F("point", point.transform, "lookAhead", p.Item3);
+            }).ToArray();
+            DoTweenPath path = null;
+            Engine.Build(() => path = Add<DoTweenPath>(Obj("Path"), "waypoints", points));
+
+            var mover = Obj("Mover", -5);
+            mover.AddComponent<Rigidbody>();
+            var sequence = Sequence("Along", new[]
+            {
+                Tween(body, "duration", 2f, "transformTweenType", Item.TransformTweenType.Path, "rigidbodyTweenType", Item.RigidbodyTweenType.Path,
+                    prefix + "PathUsePointRotation", true, prefix + "MoveTargetAtStartingPoint", true),
+            });
+            var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { F("sequence", sequence, "path", path) });
+            Frames(1);
+            controller.StartSequence("Along");
+
+            Frames(10, Step);
+            AssertNear(new Vector3(5, 0, 0), mover.transform.position);
+            AssertNear(Quaternion.identity, mover.transform.rotation);
+            Frames(5, Step);
+            AssertNear(Quaternion.Euler(0, 0, 45), mover.transform.rotation);
+            Frames(10, Step);
+            AssertNear(Quaternion.Euler(0, 0, 112.5f), mover.transform.rotation);
+        }
+    }
+}
