@@ -72,5 +72,5 @@ public abstract class GameTest
         Assert.True(Quaternion.Angle(expected, actual) < 0.5f, $"expected {expected.eulerAngles}, got {actual.eulerAngles}");
 
     protected static void AssertNear(float expected, float actual, float tolerance = 0.01f) =>
-        Assert.True(Mathf.Abs(expected - actual) < tolerance, $"expected {expected}, got {actual}");
+        Assert.True(System.Math.Abs(expected - actual) < tolerance, $"expected {expected}, got {actual}");
 }

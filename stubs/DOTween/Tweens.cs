@@ -234,7 +234,6 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
         public static T From<T>(this T t) where T : Tweener { t.isFrom = true; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
@@ -252,11 +251,9 @@ namespace DG.Tweening
             t.KillNow();
         }
         public static void Pause(this Tween t) => t.paused = true;
-        public static void Play(this Tween t) => t.paused = false;
         public static void ForceInit(this Tween t) => t.Startup();
         public static bool IsInitialized(this Tween t) => t.initialized;
         public static bool IsComplete(this Tween t) => t.complete;
-        public static bool IsActive(this Tween t) => !t.killed;
         /// <summary>The path's length, or -1 for a tween that is not an initialized path.</summary>
         public static float PathLength(this Tween t) => t is Plugins.PathTweener p && p.initialized ? p.changeValue.length : -1;
     }

@@ -148,10 +148,9 @@ namespace UnityEngine
         public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
-    public class MonoBehaviour : Behaviour
-    {
-        public void SendMessage(string methodName) => Engine.Send(this, methodName);
-    }
+    public class MonoBehaviour : Behaviour { }
+
+
 
     public class ScriptableObject : Object
     {
@@ -209,9 +208,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static void Release(KeyCode key) => held.Remove(key);
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         /// <summary>Key names as Unity's: "escape", "space", "return", "a"...</summary>
         public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode key) && held.Contains(key);
 
@@ -70,7 +69,6 @@ namespace UnityEngine
         /// <summary>Integer range: min included, max excluded; min when the range is empty.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-        public static float value => (float)random.NextDouble();
     }
 
     public sealed class Rigidbody2D : Component
@@ -89,7 +87,7 @@ namespace UnityEngine
     /// <summary>A box of `size` around the object's position (plus offset), a trigger.</summary>
     public class Collider2D : Behaviour
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public Vector2 offset = Vector2.zero;
         public bool isTrigger = true;
 

@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
         internal Engine.SceneState State => state;
         public string name => state?.name;
         public string path => state == null ? "" : "Assets/Scenes/" + state.name + ".unity";
-        public bool isLoaded => state != null && Engine.loaded.Contains(state);
-        public GameObject[] GetRootGameObjects() => state.objects.Where(g => g.transform.parent == null).ToArray();
     }
 
     public static class SceneManager
@@ -42,7 +40,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
         public static Scene[] GetAllScenes() => Engine.loaded.Select(s => new Scene(s)).ToArray();
-        public static int sceneCount => Engine.loaded.Count;
 
         internal static void RaiseUnloaded(Scene scene) => sceneUnloaded?.Invoke(scene);
         internal static void ClearListeners() => sceneUnloaded = null;
