@@ -248,11 +248,8 @@ public static class Program
             "sequences", new[] { F("sequence", fadeOut) });
     }
 
-    static AnimationClip Clip(string name, params AnimationEvent[] events)
-    {
-        var clip = new AnimationClip { name = name, length = 0.5f, events = events };
-        return clip;
-    }
+    static AnimationClip Clip(string name, params AnimationEvent[] events) =>
+        new AnimationClip { name = name, length = 0.5f, events = events };
 
     static void BuildLevel(int level, float keyX, float doorX, float endX)
     {
