@@ -181,14 +181,16 @@ public static class Program
 
     // The scenes (what Unity's scene files hold) -------------------------------------------------
 
-    static Dictionary<string, object> F(params object[] nameValues)
+    /// <summary>Field values of a serialized class, by name (used by the tests too).</summary>
+    public static Dictionary<string, object> F(params object[] nameValues)
     {
         var fields = new Dictionary<string, object>();
         for (int i = 0; i < nameValues.Length; i += 2) fields[(string)nameValues[i]] = nameValues[i + 1];
         return fields;
     }
 
-    static T Add<T>(GameObject go, params object[] nameValues) where T : Component, new()
+    /// <summary>Adds a component and sets its serialized fields, as the inspector would.</summary>
+    public static T Add<T>(GameObject go, params object[] nameValues) where T : Component, new()
     {
         var component = go.AddComponent<T>();
         foreach (var field in F(nameValues)) Engine.Set(component, field.Key, field.Value);

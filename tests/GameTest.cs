@@ -45,21 +45,6 @@ public abstract class GameTest
         Frames(1);
     }
 
-    protected static Dictionary<string, object> F(params object[] nameValues)
-    {
-        var fields = new Dictionary<string, object>();
-        for (int i = 0; i < nameValues.Length; i += 2) fields[(string)nameValues[i]] = nameValues[i + 1];
-        return fields;
-    }
-
-    /// <summary>Adds a component and sets its serialized fields, as the inspector would.</summary>
-    protected static T Add<T>(GameObject go, params object[] nameValues) where T : Component, new()
-    {
-        var component = go.AddComponent<T>();
-        foreach (var field in F(nameValues)) Engine.Set(component, field.Key, field.Value);
-        return component;
-    }
-
     protected static GameObject Obj(string name, float x = 0, float y = 0, string tag = "Untagged") =>
         new GameObject(name) { tag = tag, transform = { position = new Vector3(x, y, 0) } };
 
