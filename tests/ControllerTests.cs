@@ -116,6 +116,19 @@ public class ControllerTests : SequenceTest
         Assert.Contains("warning: The Sequence Controller is trying to access an invalid Sequence Slot.", Log);
     }
 
+    static DoTweenPath PointPath(params (Vector3 at, float z, float lookAhead)[] waypoints)
+    {
+        var points = waypoints.Select(w =>
+        {
+            var point = Obj("Point", w.at.x, w.at.y);
+            point.transform.rotation = Quaternion.Euler(0, 0, w.z);
+            return F("point", point.transform, "lookAhead", w.lookAhead);
+        }).ToArray();
+        DoTweenPath path = null;
+        Engine.Build(() => path = Add<DoTweenPath>(Obj("Path"), "waypoints", points));
+        return path;
+    }
+
     [Fact]
     public void PointRotationTurnsBetweenWaypointRotationsOverTheirLookAhead()
     {
@@ -123,15 +136,7 @@ public class ControllerTests : SequenceTest
         {
             Engine.Reset();
             var prefix = body == Item.TweenTarget.Transform ? "transform" : "rigidbody";
-            var points = new[] { (0f, 0f, 0f), (10f, 90f, 0.5f), (20f, 180f, 1f) }.Select(p =>
-            {
-                var point = Obj("Point", p.Item1);
-                point.transform.rotation = Quaternion.Euler(0, 0, p.Item2);
-                return F("point", point.transform, "lookAhead", p.Item3);
-            }).ToArray();
-            DoTweenPath path = null;
-            Engine.Build(() => path = Add<DoTweenPath>(Obj("Path"), "waypoints", points));
-
+            var path = PointPath((new Vector3(0, 0, 0), 0, 0), (new Vector3(10, 0, 0), 90, 0.5f), (new Vector3(20, 0, 0), 180, 1));
             var mover = Obj("Mover", -5);
             mover.AddComponent<Rigidbody>();
             var sequence = Sequence("Along", new[]
@@ -150,6 +155,26 @@ public class ControllerTests : SequenceTest
             AssertNear(Quaternion.Euler(0, 0, 45), mover.transform.rotation);
             Frames(10, Step);
             AssertNear(Quaternion.Euler(0, 0, 112.5f), mover.transform.rotation);
+        }
+    }
+
+    [Fact]
+    public void PointRotationTurnsAlikeOnEveryRunFromAwayFromTheFirstWaypoint()
+    {
+        var path = PointPath((new Vector3(0, 0, 0), 0, 0), (new Vector3(0, 8, 0), 60, 0.25f), (new Vector3(6, 8, 0), 150, 0.5f));
+        var mover = Obj("Mover");
+        var sequence = Sequence("Along", new[] { Tween(Item.TweenTarget.Transform, "duration", 1.9f, "transformTweenType", Item.TransformTweenType.Path, "transformPathUsePointRotation", true) });
+        var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { F("sequence", sequence, "path", path) });
+        Frames(1);
+        for (int run = 0; run < 2; run++)
+        {
+            mover.transform.position = new Vector3(0, -5, 0);
+            controller.StartSequence("Along");
+            Frames(24, Step);
+            AssertNear(Quaternion.Euler(0, 0, 30), mover.transform.rotation);
+            Frames(11, Step);
+            AssertNear(Quaternion.Euler(0, 0, 105), mover.transform.rotation);
+            Frames(5, Step);
         }
     }
 }

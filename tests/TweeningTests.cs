@@ -172,6 +172,17 @@ public class TweeningTests : SequenceTest
     }
 
     [Fact]
+    public void AStepThatLoopsForeverPlaysOnceInsideItsSequence()
+    {
+        var target = Target();
+        Sequence("Forever", new[] { Move(new Vector3(0, 5, 0)), Move(new Vector3(3, 5, 0), "isLooping", true, "loopCycles", -1) }).StartSequence(target);
+        Frames(4, Step);
+        AssertNear(new Vector3(0, 5, 0), target.Transform.position);
+        Frames(8, Step);
+        AssertNear(new Vector3(3, 5, 0), target.Transform.position);
+    }
+
+    [Fact]
     public void RelativeToStartMovesAndTurnsFromTheOriginalPlacement()
     {
         var target = Target();

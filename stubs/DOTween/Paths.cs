@@ -77,8 +77,6 @@ namespace DG.Tweening.Plugins.Options
         public Vector3 up;
         public PathMode mode;
     }
-
-    public struct VectorOptions { }
 }
 
 namespace DG.Tweening.Plugins
@@ -115,7 +113,6 @@ namespace DG.Tweening.Plugins
             startPosition = getPosition();
             startRotation = getRotation();
             changeValue = new Path(startPosition, waypoints, type, plugOptions.isClosedPath, resolution);
-            startValue = endValue = changeValue;
             if (speedBased && parent == null && duration > 0) duration = changeValue.length / duration;
         }
 

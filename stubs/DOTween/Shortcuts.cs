@@ -107,7 +107,6 @@ namespace DG.Tweening
         public static Tweener DOLocalRotateQuaternion(this Transform t, Quaternion endValue, float duration) => Quat(() => t.localRotation, v => t.localRotation = v, endValue, duration);
         public static Tweener DOLookAt(this Transform t, Vector3 towards, float duration, AxisConstraint axisConstraint = AxisConstraint.None, Vector3? up = null) => LookAt(() => t.position, () => t.rotation, v => t.rotation = v, towards, duration, axisConstraint, up);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) => Vector(() => t.localScale, v => t.localScale = v, endValue, duration);
-        public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(Vector3.one * endValue, duration);
         public static Tweener DOScaleX(this Transform t, float endValue, float duration) => Axis(() => t.localScale, v => t.localScale = v, 0, endValue, duration, false);
         public static Tweener DOScaleY(this Transform t, float endValue, float duration) => Axis(() => t.localScale, v => t.localScale = v, 1, endValue, duration, false);
         public static Tweener DOScaleZ(this Transform t, float endValue, float duration) => Axis(() => t.localScale, v => t.localScale = v, 2, endValue, duration, false);

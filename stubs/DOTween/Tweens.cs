@@ -11,7 +11,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, OutBack }
+    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, OutBack }
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     [Flags] public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
@@ -183,7 +183,8 @@ namespace DG.Tweening
 
         Sequence Place(float at, Tween tween, TweenCallback callback)
         {
-            if (tween != null) { DOTween.Remove(tween); tween.parent = this; }
+            // Infinite loops are for root tweens only: a nested one plays a single loop.
+            if (tween != null) { DOTween.Remove(tween); tween.parent = this; if (tween.loops < 0) tween.loops = 1; }
             entries.Add(new Entry { at = at, tween = tween, callback = callback });
             lastAt = at;
             duration = Math.Max(duration, at + (tween?.FullDuration ?? 0));
@@ -261,10 +262,10 @@ namespace DG.Tweening
 
 namespace DG.Tweening.Core
 {
-    /// <summary>A Tweener that holds its start, end and change values (the path tween's is its Path).</summary>
+    /// <summary>A Tweener that holds its change value (the path tween's is its Path).</summary>
     public abstract class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
     {
-        public T2 startValue, endValue, changeValue;
+        public T2 changeValue;
         public TPlugOptions plugOptions;
         protected TweenerCore(float duration) : base(duration) { }
     }

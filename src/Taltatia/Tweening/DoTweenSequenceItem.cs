@@ -430,8 +430,8 @@ namespace Taltatia.Tweening
             generatedTween.SetRelative(relative);
             generatedTween.SetDelay(delay);
 
-            // loopCycles goes straight to DOTween, where -1 means infinite loops. An infinite loop
-            // inside a parent sequence never lets that sequence finish.
+            // loopCycles goes straight to DOTween, where -1 means infinite loops. Inside a parent
+            // sequence DOTween plays such a step once.
             if (isLooping)
             {
                 generatedTween.SetLoops(loopCycles, loopType);

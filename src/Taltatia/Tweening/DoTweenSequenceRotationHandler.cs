@@ -47,6 +47,9 @@ namespace Taltatia.Tweening
             set
             {
                 currentPathTweener = value;
+                // A new path run measures its travelled distance from where the object is now.
+                currentDistanceFromBeginning = 0;
+                previousPosition = thisGameObject.transform.position;
 
                 if (currentPathTweener == null)
                 {
