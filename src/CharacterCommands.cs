@@ -62,9 +62,8 @@ public class CharacterCommands : SerializedMonoBehaviour
 
         foreach (var item in interactable.InteractionData)
         {
-            // Add throws on a duplicate key, so overlapping interactables that share a key fail on
-            // the second entry.
-            m_itemCommnads.Add(item.Key, item.Value);
+            // A key shared by overlapping interactables keeps the last one's command.
+            m_itemCommnads[item.Key] = item.Value;
         }
     }
 

@@ -175,11 +175,11 @@ public class CharacterController : MonoBehaviour
 
         speach.text = text;
 
-        // The balloon hides after 5 seconds; a new Speak starts its own timer, so an earlier one
-        // may hide a later text.
+        // The balloon shakes again and hides after 5 seconds; a new Speak starts its own timer, so
+        // an earlier one may hide a later text.
         seq.AppendInterval(5f);
 
-        baloon.transform.DOShakeScale(0.3f, 1f, 10, 90f, true);
+        seq.Append(baloon.transform.DOShakeScale(0.3f, 1f, 10, 90f, true));
 
         seq.onComplete += () =>
         {

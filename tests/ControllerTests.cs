@@ -103,14 +103,23 @@ public class ControllerTests : SequenceTest
     {
         var first = Target("First");
         var second = Target("Second");
+        var solo = Target("Solo");
         var controller = Controller(Obj("Controller"), "multipleTargets", true, "sequenceTargets", new List<DoTweenSequenceTarget> { first },
-            "sequences", new[] { F("sequence", MoveTo("Go", 1)) });
+            "sequences", new[] { F("sequence", MoveTo("Go", 1)), F("sequence", MoveTo("Solo", 4), "overrideGeneralTargetSettings", true, "sequenceTarget", solo) });
         Frames(1);
 
         controller.StartSequenceWithTarget(0, second);
         Frames(6, Step);
         AssertNear(new Vector3(1, 0, 0), second.Transform.position);
         AssertNear(Vector3.zero, first.Transform.position);
+
+        controller.StartSequence("Solo");
+        Frames(2, Step);
+        controller.StopSequence("Solo");
+        Frames(6, Step);
+        AssertNear(new Vector3(2, 0, 0), solo.Transform.position);
+        AssertNear(Vector3.zero, first.Transform.position);
+        Assert.DoesNotContain(Log, l => l.StartsWith("warning"));
 
         controller.StopSequence(5);
         Assert.Contains("warning: The Sequence Controller is trying to access an invalid Sequence Slot.", Log);

@@ -153,7 +153,7 @@ public class TweeningTests : SequenceTest
             Move(new Vector3(1, 0, 0), "relative", true, "delay", 0.1f),
             Move(new Vector3(9, 0, 0), "isLooping", true, "loopCycles", 2, "loopType", LoopType.Yoyo),
             Move(new Vector3(7, 0, 0), "customEase", true, "easeCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0.5f))),
-        });
+        }, new[] { F("insertAt", 0f, "item", F("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Interval, "tweenType", 1)) });
         sequence.StartSequence(target);
         Frames(1, Step);
         Assert.True(target.Transform.position.y > 3);

@@ -121,7 +121,7 @@ namespace ELLATRA
     }
 
     /// <summary>
-    /// Ids are grouped by range: 0-9 game flow, 100s objects, 200s choices, 300s dialogue. Listener
+    /// Ids are grouped by range: 0-10 game flow, 100s objects, 200s choices, 300s dialogue. Listener
     /// and trigger must agree on both id and argument types.
     /// </summary>
     public class EventsID 
@@ -133,7 +133,7 @@ namespace ELLATRA
         public const ushort PLAYERDEAD = 3;
         public const ushort GAMEOVER = 4;
         public const ushort GAMEWIN = 5;
-        public const ushort GAMEPAUSED = 5;
+        public const ushort GAMEPAUSED = 10;
         public const ushort SAVELOADED = 6;
         public const ushort ONPAUSECHANGE = 7;
 

@@ -10,7 +10,7 @@ namespace ELLATRA.Utils
         /// </summary>
         public static byte[] GetHash(string inputString)
         {
-            HashAlgorithm algoritmo = SHA256.Create();
+            using HashAlgorithm algoritmo = SHA256.Create();
             return algoritmo.ComputeHash(Encoding.UTF8.GetBytes(inputString));
         }
 

@@ -36,7 +36,7 @@ namespace ELLATRA.Utils
             }
 
             myObjects.Enqueue(obj);
-            count = (count + 1) % capacity;
+            count = count + 1;
         }
 
         public void Get<T>(out T obj)

@@ -79,10 +79,15 @@ namespace Taltatia.Tweening
             // chain is.
             for (int i = 0; i < insertItems.Length; i++)
             {
-                // Unlike appended callbacks, the handler is not checked here, so a target without
-                // one fails only when the callback fires.
                 if (insertItems[i].Item.IsCallback)
                 {
+                    // As with appended callbacks, a target without a handler skips the call.
+                    if (sequenceTarget.CallbackHandler == null)
+                    {
+                        Debug.Log("There is no callback handler on the target");
+                        continue;
+                    }
+
                     string callbackName = insertItems[i].Item.CallbackName;
 
                     tweenSequence.InsertCallback(insertItems[i].InsertAt, () => sequenceTarget.CallbackHandler.ExecuteCallbackWithName(callbackName));
@@ -148,6 +153,12 @@ namespace Taltatia.Tweening
             {
                 if (insertItems[i].Item.IsCallback)
                 {
+                    if (sequenceTarget.CallbackHandler == null)
+                    {
+                        Debug.Log("There is no callback handler on the target");
+                        continue;
+                    }
+
                     string callbackName = insertItems[i].Item.CallbackName;
 
                     tweenSequence.InsertCallback(insertItems[i].InsertAt, () => sequenceTarget.CallbackHandler.ExecuteCallbackWithName(callbackName));

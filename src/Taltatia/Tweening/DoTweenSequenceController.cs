@@ -162,9 +162,8 @@ namespace Taltatia.Tweening
                 onKillSetting = sequences[sequenceIndex].OnKill;
             }
 
-            // Multi-target mode is used when either the controller or an overriding slot asks for
-            // it.
-            if(multipleTargets || (sequences[sequenceIndex].OverrideGeneralTargetSettings && sequences[sequenceIndex].MultipleTargets))
+            // An overriding slot decides the mode by its own flag; otherwise the controller does.
+            if(sequences[sequenceIndex].OverrideGeneralTargetSettings ? sequences[sequenceIndex].MultipleTargets : multipleTargets)
             {
                 int multiTargetCount = multiTargets.Count;
                 // A new array replaces the old references, so sequences still running from an
@@ -183,8 +182,8 @@ namespace Taltatia.Tweening
                         sequences[sequenceIndex].Sequence.StartSequence(multiTargets[i], tweenRelativeToStartSetting, onStartSetting, onCompleteSetting, onKillSetting, sequences[sequenceIndex].PathAsVector3Array);
                 }
 
-                // Only the first target's sequence is returned; an empty target list throws here.
-                return sequences[sequenceIndex].RunningSequences[0];
+                // Only the first target's sequence is returned; an empty target list returns null.
+                return multiTargetCount > 0 ? sequences[sequenceIndex].RunningSequences[0] : null;
             }
             else
             {
@@ -215,9 +214,8 @@ namespace Taltatia.Tweening
                 return;
             }
 
-            // Same condition as StartSequence, so a slot that overrides to multiple targets is
-            // stopped through its RunningSequences.
-            if(multipleTargets || (sequences[sequenceIndex].OverrideGeneralTargetSettings && sequences[sequenceIndex].MultipleTargets))
+            // Same condition as StartSequence, so a slot is stopped through the field it started.
+            if(sequences[sequenceIndex].OverrideGeneralTargetSettings ? sequences[sequenceIndex].MultipleTargets : multipleTargets)
             {
                 if (sequences[sequenceIndex].RunningSequences != null)
                 {

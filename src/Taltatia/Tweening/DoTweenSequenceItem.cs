@@ -404,10 +404,9 @@ namespace Taltatia.Tweening
                     break;
             }
 
-            // Only a Tweener supports From(), so this cast throws when the item builds a Sequence,
-            // which an interval or callback item does. It also throws, with a null reference, when
-            // a switch case fell through and left generatedTween null.
-            if (tweenType == TweenType.From)
+            // Only a Tweener supports From(), so an interval or callback item, which builds a
+            // Sequence, ignores it.
+            if (tweenType == TweenType.From && generatedTween is Tweener)
             {
                 ((Tweener)generatedTween).From();
             }
@@ -423,11 +422,12 @@ namespace Taltatia.Tweening
                 generatedTween.SetEase(easeType);
             }
 
-            // SetRelative is applied after the relativeToStart target was computed, so both can
-            // add an offset. With relativeToStart on, relative on and a move of (0,1,0) from an
-            // original position of (0,5,0), the target is (0,6,0), and relative mode then adds it
-            // to the start value again.
-            generatedTween.SetRelative(relative);
+            // relativeToStart already offsets move and rotate targets from the original placement,
+            // so relative mode is not added to them on top of it.
+            bool offsetFromStart = relativeToStart && (targetType == TweenTarget.Transform
+                ? transformTweenType == TransformTweenType.Move || transformTweenType == TransformTweenType.Rotate
+                : targetType == TweenTarget.Rigidbody && (rigidbodyTweenType == RigidbodyTweenType.Move || rigidbodyTweenType == RigidbodyTweenType.Rotate));
+            generatedTween.SetRelative(relative && !offsetFromStart);
             generatedTween.SetDelay(delay);
 
             // loopCycles goes straight to DOTween, where -1 means infinite loops. Inside a parent
