@@ -119,8 +119,8 @@ public class Cypher : MonoBehaviour
 
     public int GetPreviousIndex(int _rotorIndex)
     {
-        int nextIndex = m_rotots[_rotorIndex].LetterIndex - 1;
-        return CleanRotorIndex(nextIndex, _rotorIndex);
+        int previousIndex = m_rotots[_rotorIndex].LetterIndex - 1;
+        return CleanRotorIndex(previousIndex, _rotorIndex);
     }
 
     public CypherLetter[] GetRotorLetter(int _rotorIndex) => GetCorretPoolLetters(_rotorIndex);
@@ -143,17 +143,17 @@ public class Cypher : MonoBehaviour
     /// </summary>
     private List<CypherLetter> GetCypherSymbol()
     {
-        List<CypherLetter> m_cypherSymbol = new List<CypherLetter>();
+        List<CypherLetter> cypherSymbol = new List<CypherLetter>();
 
         for (int i = 0; i < m_rotots.Length; i++)
         {
             if (i <= 1)
-                m_cypherSymbol.Add(m_possibleVerbPices[m_rotots[i].LetterIndex]);
+                cypherSymbol.Add(m_possibleVerbPices[m_rotots[i].LetterIndex]);
             else
-                m_cypherSymbol.Add(m_possibleComplementPices[m_rotots[i].LetterIndex]);
+                cypherSymbol.Add(m_possibleComplementPices[m_rotots[i].LetterIndex]);
         }
 
-        return m_cypherSymbol;
+        return cypherSymbol;
     }
 
     /// <summary>

@@ -134,15 +134,15 @@ namespace ELLATRA.SceneController
         {
             // A null currentLevel starts at index 0. Example: current level at index 2
             // gives index 3; a level that isn't found gives -1 + 1 = 0.
-            int currentLVL = m_sceneLevel.currentLevel == null ? 0 : m_sceneLevel.gameLevels.FindIndex(x => x.SceneName == m_sceneLevel.currentLevel.SceneName) + 1;
+            int nextLevelIndex = m_sceneLevel.currentLevel == null ? 0 : m_sceneLevel.gameLevels.FindIndex(x => x.SceneName == m_sceneLevel.currentLevel.SceneName) + 1;
 
-            if (currentLVL >= m_sceneLevel.gameLevels.Count)
+            if (nextLevelIndex >= m_sceneLevel.gameLevels.Count)
                 return false;
 
             RequestingLoadScene(m_fadeScene,()=> {
                                                      CleanOtherScene();
 
-                    m_sceneLevel.currentLevel = m_sceneLevel.gameLevels[currentLVL];
+                    m_sceneLevel.currentLevel = m_sceneLevel.gameLevels[nextLevelIndex];
 
                   RequestingLoadScene(m_sceneLevel.currentLevel); });
 

@@ -27,7 +27,7 @@ namespace Taltatia.Tweening
         {
             // Snapshot the lists so edits to the asset during the build loop do not change this
             // run.
-            DoTweenSequenceItem[] sequenceITemArray = sequenceItemList.ToArray();
+            DoTweenSequenceItem[] sequenceItemArray = sequenceItemList.ToArray();
             InsertItem[] insertItems = insertItemList.ToArray();
 
             Sequence tweenSequence = DOTween.Sequence();
@@ -42,13 +42,13 @@ namespace Taltatia.Tweening
 
             // Order matters: each item is appended after the previous one, except Join items,
             // which start together with the item appended just before them.
-            for (int i = 0; i < sequenceITemArray.Length; i++)
+            for (int i = 0; i < sequenceItemArray.Length; i++)
             {
-                if (sequenceITemArray[i].IsInterval)
+                if (sequenceItemArray[i].IsInterval)
                 {
-                    tweenSequence.AppendInterval(sequenceITemArray[i].Duration);
+                    tweenSequence.AppendInterval(sequenceItemArray[i].Duration);
                 }
-                else if (sequenceITemArray[i].IsCallback)
+                else if (sequenceItemArray[i].IsCallback)
                 {
                     // A callback step with no handler is skipped entirely, so later steps move
                     // earlier in time by nothing but lose that call.
@@ -58,19 +58,19 @@ namespace Taltatia.Tweening
                         continue;
                     }
 
-                    string callbackName = sequenceITemArray[i].CallbackName;
+                    string callbackName = sequenceItemArray[i].CallbackName;
 
                     // Copy the name into a local so the closure keeps this item's name rather than
                     // reading the array later.
                     tweenSequence.AppendCallback(() => sequenceTarget.CallbackHandler.ExecuteCallbackWithName(callbackName));
                 }
-                else if (sequenceITemArray[i].Join)
+                else if (sequenceItemArray[i].Join)
                 {
-                    tweenSequence.Join(sequenceITemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
+                    tweenSequence.Join(sequenceItemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
                 }
                 else
                 {
-                    tweenSequence.Append(sequenceITemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
+                    tweenSequence.Append(sequenceItemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
                 }
             }
 
@@ -110,7 +110,7 @@ namespace Taltatia.Tweening
         /// </summary>
         public Sequence StartSequenceWithCallback(DoTweenSequenceTarget sequenceTarget, bool relativeToStart = false, TweenCallback onStart = null, TweenCallback onComplete = null, TweenCallback onKill = null, Vector3[] path = null)
         {
-            DoTweenSequenceItem[] sequenceITemArray = sequenceItemList.ToArray();
+            DoTweenSequenceItem[] sequenceItemArray = sequenceItemList.ToArray();
             InsertItem[] insertItems = insertItemList.ToArray();
 
             Sequence tweenSequence = DOTween.Sequence();
@@ -121,13 +121,13 @@ namespace Taltatia.Tweening
 
             if (onKill != null) tweenSequence.OnKill(onKill);
 
-            for(int i = 0; i < sequenceITemArray.Length; i++)
+            for(int i = 0; i < sequenceItemArray.Length; i++)
             {
-                if (sequenceITemArray[i].IsInterval)
+                if (sequenceItemArray[i].IsInterval)
                 {
-                    tweenSequence.AppendInterval(sequenceITemArray[i].Duration);
+                    tweenSequence.AppendInterval(sequenceItemArray[i].Duration);
                 }
-                else if (sequenceITemArray[i].IsCallback)
+                else if (sequenceItemArray[i].IsCallback)
                 {
                     if (sequenceTarget.CallbackHandler == null)
                     {
@@ -135,17 +135,17 @@ namespace Taltatia.Tweening
                         continue;
                     }
 
-                    string callbackName = sequenceITemArray[i].CallbackName;
+                    string callbackName = sequenceItemArray[i].CallbackName;
 
                     tweenSequence.AppendCallback(() => sequenceTarget.CallbackHandler.ExecuteCallbackWithName(callbackName));
                 }
-                else if (sequenceITemArray[i].Join)
+                else if (sequenceItemArray[i].Join)
                 {
-                    tweenSequence.Join(sequenceITemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
+                    tweenSequence.Join(sequenceItemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
                 }
                 else
                 {
-                    tweenSequence.Append(sequenceITemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
+                    tweenSequence.Append(sequenceItemArray[i].GenerateTween(sequenceTarget, relativeToStart, path));
                 }
             }
 
