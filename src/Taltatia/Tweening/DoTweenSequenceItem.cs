@@ -406,9 +406,9 @@ namespace Taltatia.Tweening
 
             // Only a Tweener supports From(), so an interval or callback item, which builds a
             // Sequence, ignores it.
-            if (tweenType == TweenType.From && generatedTween is Tweener)
+            if (tweenType == TweenType.From && generatedTween is Tweener tweener)
             {
-                ((Tweener)generatedTween).From();
+                tweener.From();
             }
 
             // A custom curve replaces the Ease enum completely. The curve is passed as it is, so a
@@ -700,13 +700,13 @@ namespace Taltatia.Tweening
         }
 
         /// <summary>
-        /// Builds a Transform path tween through the given waypoints. The DOPath result is cast to
+        /// Builds a Transform path tween through the given waypoints. The DOPath result is kept as a
         /// TweenerCore&lt;Vector3, Path, PathOptions&gt; so that path-only options such as closing,
         /// axis locking and look-ahead can be set.
         /// </summary>
         Tween GetTransformPathTween(DoTweenSequenceTarget targetObject, Vector3[] path)
         {
-            Tweener generatedTween = null;
+            TweenerCore<Vector3, Path, PathOptions> generatedTween = null;
 
             TweenParams tParms = new TweenParams();
             // When rotation comes from the points through the rotation handler, DOTween's own path
@@ -751,26 +751,26 @@ namespace Taltatia.Tweening
                     .SetAs(tParms);
             }
 
-            ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).SetOptions(transformPathClosePath,
+            generatedTween.SetOptions(transformPathClosePath,
                 transformPathLockPosition, transformPathLockRotation);
 
             // Look-ahead and point rotation exclude each other, and point rotation wins when both
             // are set. The look-ahead branch only runs while point rotation is off.
             if (transformPathUseLookAhead && !transformPathUsePointRotation)
             {
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).SetLookAt(transformPathLookAheadPercentage,
+                generatedTween.SetLookAt(transformPathLookAheadPercentage,
                     null, transformPathLookAheadUpVector);
             }
             else if (transformPathUsePointRotation)
             {
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).OnUpdate(targetObject.RotationHandler.OnTweenUpdateRotation);
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).OnWaypointChange(targetObject.RotationHandler.OnTweenChangeWaypoint);
+                generatedTween.OnUpdate(targetObject.RotationHandler.OnTweenUpdateRotation);
+                generatedTween.OnWaypointChange(targetObject.RotationHandler.OnTweenChangeWaypoint);
                 // ForceInit makes DOTween build the path before the tween plays, so PathLength()
                 // below returns the real length instead of a value from an uninitialised path.
                 generatedTween.ForceInit();
                 // The handler's callbacks read this tweener and its length during playback, so
                 // both are stored after ForceInit, when the path length is known.
-                targetObject.RotationHandler.CurrentPathTweener = (TweenerCore<Vector3, Path, PathOptions>)generatedTween;
+                targetObject.RotationHandler.CurrentPathTweener = generatedTween;
                 targetObject.RotationHandler.CurrentPathLength = generatedTween.PathLength();
             }
 
@@ -871,7 +871,7 @@ namespace Taltatia.Tweening
         /// </summary>
         Tween GetRigidbodyPathTween(DoTweenSequenceTarget targetObject, Vector3[] path)
         {
-            Tween generatedTween = null;
+            TweenerCore<Vector3, Path, PathOptions> generatedTween = null;
             TweenParams tParms = new TweenParams();
             PathMode pathMode = rigidbodyPathUsePointRotation ? PathMode.Ignore : rigidbodyPathMode;
 
@@ -905,22 +905,22 @@ namespace Taltatia.Tweening
             }
 
 
-            ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).SetOptions(rigidbodyPathClosePath,
+            generatedTween.SetOptions(rigidbodyPathClosePath,
                 rigidbodyPathLockPosition, rigidbodyPathLockRotation);
 
             if (rigidbodyPathUseLookAhead && !rigidbodyPathUsePointRotation)
             {
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).SetLookAt(rigidbodyPathLookAheadPercentage,
+                generatedTween.SetLookAt(rigidbodyPathLookAheadPercentage,
                     null, rigidbodyPathLookAheadUpVector);
             }
             else if (rigidbodyPathUsePointRotation)
             {
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).OnUpdate(targetObject.RotationHandler.OnTweenUpdateRigidbodyRotation);
-                ((TweenerCore<Vector3, Path, PathOptions>)generatedTween).OnWaypointChange(targetObject.RotationHandler.OnTweenChangeWaypoint);
+                generatedTween.OnUpdate(targetObject.RotationHandler.OnTweenUpdateRigidbodyRotation);
+                generatedTween.OnWaypointChange(targetObject.RotationHandler.OnTweenChangeWaypoint);
                 // As with the Transform path, the path is initialised first so that the handler
                 // gets a valid length.
                 generatedTween.ForceInit();
-                targetObject.RotationHandler.CurrentPathTweener = (TweenerCore<Vector3, Path, PathOptions>)generatedTween;
+                targetObject.RotationHandler.CurrentPathTweener = generatedTween;
                 targetObject.RotationHandler.CurrentPathLength = generatedTween.PathLength();
             }
 
