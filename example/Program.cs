@@ -182,7 +182,7 @@ public static class Program
     // The scenes (what Unity's scene files hold) -------------------------------------------------
 
     /// <summary>Field values of a serialized class, by name (used by the tests too).</summary>
-    public static Dictionary<string, object> F(params object[] nameValues)
+    public static Dictionary<string, object> Fields(params object[] nameValues)
     {
         var fields = new Dictionary<string, object>();
         for (int i = 0; i < nameValues.Length; i += 2) fields[(string)nameValues[i]] = nameValues[i + 1];
@@ -193,7 +193,7 @@ public static class Program
     public static T Add<T>(GameObject go, params object[] nameValues) where T : Component, new()
     {
         var component = go.AddComponent<T>();
-        foreach (var field in F(nameValues)) Engine.Set(component, field.Key, field.Value);
+        foreach (var field in Fields(nameValues)) Engine.Set(component, field.Key, field.Value);
         return component;
     }
 
@@ -242,12 +242,12 @@ public static class Program
     {
         var fadeOut = ScriptableObject.CreateInstance<DoTweenSequence>();
         Engine.Set(fadeOut, "sequenceName", "FadeOut");
-        Engine.Set(fadeOut, "sequenceItemList", new[] { F("targetType", DoTweenSequenceItem.TweenTarget.CanvasGroup, "canvasGroupFadeToValue", 0f, "duration", 0.5f) });
+        Engine.Set(fadeOut, "sequenceItemList", new[] { Fields("targetType", DoTweenSequenceItem.TweenTarget.CanvasGroup, "canvasGroupFadeToValue", 0f, "duration", 0.5f) });
 
         var screen = Obj("FadeScreen", 0, 0);
         Add<CanvasGroup>(screen);
         Add<DoTweenSequenceController>(screen, "targetIsThisGameobject", true, "executeAtStart", true, "sequenceToPlay", "FadeOut",
-            "sequences", new[] { F("sequence", fadeOut) });
+            "sequences", new[] { Fields("sequence", fadeOut) });
     }
 
     static AnimationClip Clip(string name, params AnimationEvent[] events) =>
@@ -281,9 +281,9 @@ public static class Program
         });
 
         // The cypher and its four buttons.
-        Add<Cypher>(Obj("Cypher", 0, -4), "m_rotots", Enumerable.Range(0, 4).Select(_ => F("m_currentLetter", 0)),
-            "m_possibleVerbPices", Verbs.Select((l, i) => F("m_letter", l, "m_symbol", VerbSymbols[level][i])),
-            "m_possibleComplementPices", Complements.Select((l, i) => F("m_letter", l, "m_symbol", ComplementSymbols[level][i])),
+        Add<Cypher>(Obj("Cypher", 0, -4), "m_rotots", Enumerable.Range(0, 4).Select(_ => Fields("m_currentLetter", 0)),
+            "m_possibleVerbPices", Verbs.Select((l, i) => Fields("m_letter", l, "m_symbol", VerbSymbols[level][i])),
+            "m_possibleComplementPices", Complements.Select((l, i) => Fields("m_letter", l, "m_symbol", ComplementSymbols[level][i])),
             "m_rotateCypher", "event:/UI/RotateCypher", "m_submitCypher", "event:/UI/SubmitCypher");
         var buttons = Enumerable.Range(0, 4).Select(i =>
         {

@@ -23,7 +23,7 @@ public class ControllerTests : SequenceTest
     {
         var go = Obj("Self");
         Controller(go, "targetIsThisGameobject", true, "executeAtStart", true, "sequenceToPlay", "Go",
-            "sequences", new[] { F("sequence", MoveTo("Go", 3)) });
+            "sequences", new[] { Fields("sequence", MoveTo("Go", 3)) });
         Frames(7, Step);
         Assert.NotNull(go.GetComponent<DoTweenSequenceTarget>());
         AssertNear(new Vector3(3, 0, 0), go.transform.position);
@@ -34,7 +34,7 @@ public class ControllerTests : SequenceTest
     {
         var target = Target();
         var controller = Controller(Obj("Controller"), "sequenceTarget", target,
-            "sequences", new[] { F("sequence", MoveTo("Left", -2)), F("sequence", MoveTo("Right", 2)) });
+            "sequences", new[] { Fields("sequence", MoveTo("Left", -2)), Fields("sequence", MoveTo("Right", 2)) });
         Frames(1);
 
         Assert.Null(controller.StartSequenceAndReturn("Unknown"));
@@ -57,7 +57,7 @@ public class ControllerTests : SequenceTest
     public void AnInactiveControllerPlaysOnlyTheOverrideVariants()
     {
         var target = Target();
-        var controller = Controller(Obj("Controller"), "sequenceTarget", target, "sequences", new[] { F("sequence", MoveTo("Go", 2)) });
+        var controller = Controller(Obj("Controller"), "sequenceTarget", target, "sequences", new[] { Fields("sequence", MoveTo("Go", 2)) });
         Frames(1);
         controller.ActivateController(false);
 
@@ -82,7 +82,7 @@ public class ControllerTests : SequenceTest
         onStart.AddListener(() => events.Add("slot start"));
         var controller = Controller(Obj("Controller"), "sequenceTarget", other, "sequences", new[]
         {
-            F("sequence", MoveTo("Both", 4), "overrideGeneralTargetSettings", true, "multipleTargets", true,
+            Fields("sequence", MoveTo("Both", 4), "overrideGeneralTargetSettings", true, "multipleTargets", true,
                 "sequenceTargets", new[] { a, b }, "overrideGeneralEventSettings", true, "onStart", onStart),
         });
         Frames(1);
@@ -105,7 +105,7 @@ public class ControllerTests : SequenceTest
         var second = Target("Second");
         var solo = Target("Solo");
         var controller = Controller(Obj("Controller"), "multipleTargets", true, "sequenceTargets", new List<DoTweenSequenceTarget> { first },
-            "sequences", new[] { F("sequence", MoveTo("Go", 1)), F("sequence", MoveTo("Solo", 4), "overrideGeneralTargetSettings", true, "sequenceTarget", solo) });
+            "sequences", new[] { Fields("sequence", MoveTo("Go", 1)), Fields("sequence", MoveTo("Solo", 4), "overrideGeneralTargetSettings", true, "sequenceTarget", solo) });
         Frames(1);
 
         controller.StartSequenceWithTarget(0, second);
@@ -131,7 +131,7 @@ public class ControllerTests : SequenceTest
         {
             var point = Obj("Point", w.at.x, w.at.y);
             point.transform.rotation = Quaternion.Euler(0, 0, w.z);
-            return F("point", point.transform, "lookAhead", w.lookAhead);
+            return Fields("point", point.transform, "lookAhead", w.lookAhead);
         }).ToArray();
         DoTweenPath path = null;
         Engine.Build(() => path = Add<DoTweenPath>(Obj("Path"), "waypoints", points));
@@ -153,7 +153,7 @@ public class ControllerTests : SequenceTest
                 Tween(body, "duration", 2f, "transformTweenType", Item.TransformTweenType.Path, "rigidbodyTweenType", Item.RigidbodyTweenType.Path,
                     prefix + "PathUsePointRotation", true, prefix + "MoveTargetAtStartingPoint", true),
             });
-            var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { F("sequence", sequence, "path", path) });
+            var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { Fields("sequence", sequence, "path", path) });
             Frames(1);
             controller.StartSequence("Along");
 
@@ -173,7 +173,7 @@ public class ControllerTests : SequenceTest
         var path = PointPath((new Vector3(0, 0, 0), 0, 0), (new Vector3(0, 8, 0), 60, 0.25f), (new Vector3(6, 8, 0), 150, 0.5f));
         var mover = Obj("Mover");
         var sequence = Sequence("Along", new[] { Tween(Item.TweenTarget.Transform, "duration", 1.9f, "transformTweenType", Item.TransformTweenType.Path, "transformPathUsePointRotation", true) });
-        var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { F("sequence", sequence, "path", path) });
+        var controller = Controller(mover, "targetIsThisGameobject", true, "sequences", new[] { Fields("sequence", sequence, "path", path) });
         Frames(1);
         for (int run = 0; run < 2; run++)
         {

@@ -240,7 +240,7 @@ public class ScriptableValueTests : GameTest
     {
         var variable = ScriptableObject.CreateInstance<NumericVariable>();
         Engine.Set(variable, "m_startingValue", start);
-        Engine.Set(variable, "m_modifierList", modifiers.Select(m => F("m_modifierType", m.type, "m_ammount", m.amount)));
+        Engine.Set(variable, "m_modifierList", modifiers.Select(m => Fields("m_modifierType", m.type, "m_ammount", m.amount)));
         return variable;
     }
 

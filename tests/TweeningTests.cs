@@ -23,14 +23,14 @@ public abstract class SequenceTest : GameTest
 
     protected static Dictionary<string, object> Tween(Item.TweenTarget target, params object[] nameValues)
     {
-        var fields = F(nameValues);
+        var fields = Fields(nameValues);
         fields["targetType"] = target;
         if (!fields.ContainsKey("duration")) fields["duration"] = 0.2f;
         return fields;
     }
 
     protected static Dictionary<string, object> Callback(string name) =>
-        F("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Callback, "noneCallbackName", name);
+        Fields("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Callback, "noneCallbackName", name);
 
     protected static DoTweenSequenceTarget Target(string name = "Target", params (string callback, Action action)[] callbacks)
     {
@@ -45,7 +45,7 @@ public abstract class SequenceTest : GameTest
             {
                 var e = new UnityEvent();
                 e.AddListener(() => c.action());
-                return F("callbackName", c.callback, "eventList", e);
+                return Fields("callbackName", c.callback, "eventList", e);
             }));
         }
         var target = go.AddComponent<DoTweenSequenceTarget>();
@@ -107,10 +107,10 @@ public class TweeningTests : SequenceTest
         {
             Move(new Vector3(1, 0, 0)),
             Tween(Item.TweenTarget.Transform, "join", true, "transformTweenType", Item.TransformTweenType.Scale, "transformScaleToVector", new Vector3(2, 2, 2)),
-            F("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Interval, "duration", 0.2f),
+            Fields("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Interval, "duration", 0.2f),
             Callback("Ping"),
             Move(new Vector3(2, 0, 0)),
-        }, new[] { F("insertAt", 0.1f, "item", Callback("Early")) });
+        }, new[] { Fields("insertAt", 0.1f, "item", Callback("Early")) });
         Assert.True(sequence.SequenceHasCallback());
         Assert.False(sequence.SequenceHasPath());
 
@@ -153,7 +153,7 @@ public class TweeningTests : SequenceTest
             Move(new Vector3(1, 0, 0), "relative", true, "delay", 0.1f),
             Move(new Vector3(9, 0, 0), "isLooping", true, "loopCycles", 2, "loopType", LoopType.Yoyo),
             Move(new Vector3(7, 0, 0), "customEase", true, "easeCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0.5f))),
-        }, new[] { F("insertAt", 0f, "item", F("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Interval, "tweenType", 1)) });
+        }, new[] { Fields("insertAt", 0f, "item", Fields("targetType", Item.TweenTarget.None, "noneTweenType", Item.NoneTweenType.Interval, "tweenType", 1)) });
         sequence.StartSequence(target);
         Frames(1, Step);
         Assert.True(target.Transform.position.y > 3);
@@ -249,10 +249,10 @@ public class TweeningTests : SequenceTest
         var shake = (Item)Engine.New(typeof(Item), Tween(Item.TweenTarget.Transform, "transformTweenType", Item.TransformTweenType.Shake, "transformShakeStrength", 2f));
         Assert.Equal("Shake(Fade Out) Transform Position with Strength 2 with Randomness: 90, Vibrato: 10 and Linear Ease.", shake.SequenceItemName);
 
-        var wait = (Item)Engine.New(typeof(Item), F("targetType", Item.TweenTarget.None, "delay", 3f));
+        var wait = (Item)Engine.New(typeof(Item), Fields("targetType", Item.TweenTarget.None, "delay", 3f));
         Assert.Equal("Waiting 2 seconds.", wait.SequenceItemName);
 
-        var insert = (DoTweenSequence.InsertItem)Engine.New(typeof(DoTweenSequence.InsertItem), F("insertAt", 1.5f, "item", Callback("Ping")));
+        var insert = (DoTweenSequence.InsertItem)Engine.New(typeof(DoTweenSequence.InsertItem), Fields("insertAt", 1.5f, "item", Callback("Ping")));
         Assert.Equal("Event at 1.5 seconds (Executing Callback named \"Ping\".)", insert.InsertItemName);
     }
 
